@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -44,10 +45,7 @@ namespace LicenseUtilities
                                               select new LicenseEntry
                                                          {
                                                              // Expiration is read with the English date
-                                                             // conversion, while CreateUpgradeXml writes it with
-                                                             // the current culture's "d" format. The two only
-                                                             // round-trip when the cultures' short date formats
-                                                             // agree.
+                                                             // conversion, the culture CreateUpgradeXml writes it in.
                                                              ExpirationDate = expDate.ToDateTimeEnglish(),
                                                              LicenseTypeId = Convert.ToUInt16(appId),
                                                              NumberOfSeats = Convert.ToUInt16(numInstances)
@@ -82,7 +80,7 @@ namespace LicenseUtilities
                 instancesElement.SetValue(le.NumberOfSeats);
 
                 var expirationElement = new XElement("Expiration");
-                expirationElement.SetValue(le.ExpirationDate.ToString("d"));
+                expirationElement.SetValue(le.ExpirationDate.ToString("d", CultureInfo.GetCultureInfo("en-US")));
 
                 appElement.Add(instancesElement);
                 appElement.Add(expirationElement);
